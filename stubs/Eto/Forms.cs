@@ -127,7 +127,7 @@ namespace Eto.Forms
             set { m_vertical_alignment = value; Align(); }
         }
 
-        // ContentAlignment has a bit a place: three across, then the next row four bits on.
+        // ContentAlignment gives each place a bit: three across a row, each row four bits above the one before.
         void Align() => ((swf.Label)NativeControl).TextAlign = (sd.ContentAlignment)(1 << ((int)m_text_alignment + 4 * (int)m_vertical_alignment));
     }
 
