@@ -403,11 +403,14 @@ namespace Eto.Forms
 
         static int Total(int[] sizes, int spacing) => sizes.Sum() + spacing * Math.Max(0, sizes.Length - 1);
 
+        // The size of the grid with its spacing and padding.
+        sd.Size Extent(int[] widths, int[] heights) => new sd.Size(Total(widths, Spacing.Width) + Padding.Left + Padding.Right,
+            Total(heights, Spacing.Height) + Padding.Top + Padding.Bottom);
+
         protected override sd.Size Measure()
         {
             Sizes(out var widths, out var heights);
-            return new sd.Size(Total(widths, Spacing.Width) + Padding.Left + Padding.Right,
-                Total(heights, Spacing.Height) + Padding.Top + Padding.Bottom);
+            return Extent(widths, heights);
         }
 
         // Gives the slack to the sizes that scale, or to the last where none does.
@@ -423,7 +426,7 @@ namespace Eto.Forms
         {
             base.Arrange(bounds);
             Sizes(out var widths, out var heights);
-            var measured = Measure();
+            var measured = Extent(widths, heights);
             Spread(widths, column => Enumerable.Range(0, Rows.Count).Any(row => IsCell(row, column) && Cell(row, column) == null), bounds.Width - measured.Width);
             Spread(heights, row => Rows[row] == null, bounds.Height - measured.Height);
             int y = Padding.Top;
