@@ -121,6 +121,10 @@ public class ExportObjPlugInTests : IDisposable
             "EndOfLine=CR\nWritePrecision=3\nExportRhinoObjectNames=ExportObjectsAsOBJObjects\n\n")));
         Assert.Equal("o A\rv 1.23 3 -2\rv 0 0 -1\rv 0 1 0\rf 1 2 3\ro B\rv 4 6 -5\rv 7 9 -8\rv 1 1 -1\rf 4 5 6\r", File.ReadAllText(PathOf("out.obj")));
         Assert.Equal(3, m_plugin.SignificantDigits);
+
+        // Cancelled at the prompt (end of input): nothing is written.
+        Assert.Equal(WriteFileResult.Cancel, Export("cancelled.obj", true, "EndOfLine=LF\n"));
+        Assert.False(File.Exists(PathOf("cancelled.obj")));
     }
 
     [Fact]

@@ -452,7 +452,7 @@ namespace Export_OBJ
                     }
                 }
             }
-            return Result.Success;
+            return GetResult.Cancel == res ? Result.Cancel : Result.Success;
         }
 
         class ExportObjDisableDialogDialog : Dialog<Result>
