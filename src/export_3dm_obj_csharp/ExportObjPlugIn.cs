@@ -834,7 +834,7 @@ namespace Export_OBJ
                 m_ngon_min_count_control.MinValue = 2;
                 m_ngon_min_count_control.Value = ExportObjPlugIn.Instance.MinFaceCount;
 
-                var ngon_minium_count_group = new TableLayout
+                var ngon_minimum_count_group = new TableLayout
                 {
                     Spacing = new Eto.Drawing.Size(5, 5),
                     Rows =
@@ -861,7 +861,7 @@ namespace Export_OBJ
                         {
                             m_create_ngons_check,
                             null,
-                            ngon_minium_count_group,
+                            ngon_minimum_count_group,
                             null
                         }
                     }
