@@ -553,7 +553,7 @@ namespace Export_OBJ
                 m_export_open_meshes_check = new CheckBox();
                 m_do_not_display_this_dialog_check = new CheckBox();
 
-                Title = string.Format(Localization.LocalizeString("OBJ Export Options", 4));
+                Title = Localization.LocalizeString("OBJ Export Options", 4);
                 Resizable = false;
                 Result = Result.Cancel;
 
@@ -570,8 +570,7 @@ namespace Export_OBJ
                     Rows = { tab_control }
                 };
 
-                var ok_button = Localization.LocalizeString("OK", 9);
-                DefaultButton = new Button { Text = ok_button };
+                DefaultButton = new Button { Text = Localization.LocalizeString("OK", 9) };
                 DefaultButton.Click += (sender, e) => OnOk(Result.Success);
 
                 AbortButton = new Button { Text = Localization.LocalizeString("Cancel", 10) };
