@@ -904,7 +904,7 @@ namespace Export_OBJ
 
             void GeometryTypeChanged()
             {
-                m_save_trim_curves_as_control.Enabled = (0 == m_save_objects_as_control.SelectedIndex);
+                m_save_trim_curves_as_control.Enabled = ((int)FileObjWriteOptions.GeometryType.Nurbs == m_save_objects_as_control.SelectedIndex);
             }
 
             void CreateNgonsChanged()
