@@ -81,14 +81,14 @@ public class ExportObjPlugInTests : IDisposable
     const string AlwaysUse = "Always use these settings. Do not show this dialog again.";
 
     [Fact]
-    public void J1_AddFileTypesListsObj()
+    public void AddFileTypesListsObj()
     {
         var list = m_plugin.HostAddFileTypes(new FileWriteOptions());
         Assert.Equal(new[] { ("OBJ (*.obj)", "obj", true) }, list.FileTypes);
     }
 
     [Fact]
-    public void J2_ExportWithTheDialogWritesWhatWasChosen()
+    public void ExportWithTheDialogWritesWhatWasChosen()
     {
         m_plugin.ExportObjectNames = FileObjWriteOptions.ObjObjectNames.ObjectAsObject;
         Answer(() => Assert.Equal(WriteFileResult.Success, Export("out.obj", false)), form =>
@@ -103,7 +103,7 @@ public class ExportObjPlugInTests : IDisposable
     }
 
     [Fact]
-    public void J2_CancelWritesNothingAndKeepsTheSettings()
+    public void CancelWritesNothingAndKeepsTheSettings()
     {
         Answer(() => Assert.Equal(WriteFileResult.Cancel, Export("out.obj", false)), form =>
         {
@@ -115,7 +115,7 @@ public class ExportObjPlugInTests : IDisposable
     }
 
     [Fact]
-    public void J3_ScriptedExportTakesTheOptionsAtTheCommandLine()
+    public void ScriptedExportTakesTheOptionsAtTheCommandLine()
     {
         Answer(() => Assert.Equal(WriteFileResult.Success, Export("out.obj", true,
             "EndOfLine=CR\nWritePrecision=3\nExportRhinoObjectNames=ExportObjectsAsOBJObjects\n\n")));
@@ -128,7 +128,7 @@ public class ExportObjPlugInTests : IDisposable
     }
 
     [Fact]
-    public void J4_AlwaysUseTheseSettingsTurnsTheDialogOff()
+    public void AlwaysUseTheseSettingsTurnsTheDialogOff()
     {
         Answer(() => Export("first.obj", false), form =>
         {
@@ -145,7 +145,7 @@ public class ExportObjPlugInTests : IDisposable
     }
 
     [Fact]
-    public void J5_OptionsButtonSavesTheSettingsAndWritesNothing()
+    public void OptionsButtonSavesTheSettingsAndWritesNothing()
     {
         Answer(() => m_plugin.HostDisplayOptionsDialog(IntPtr.Zero, "OBJ (*.obj)", "obj"), form =>
         {
@@ -157,7 +157,7 @@ public class ExportObjPlugInTests : IDisposable
     }
 
     [Fact]
-    public void J6_ResetMessageBoxesTurnsTheDialogBackOn()
+    public void ResetMessageBoxesTurnsTheDialogBackOn()
     {
         m_plugin.ShowOptionsDialog = false;
         m_plugin.HostResetMessageBoxes();
@@ -165,7 +165,7 @@ public class ExportObjPlugInTests : IDisposable
     }
 
     [Fact]
-    public void J7_HelpButtonOnlyOnWindows()
+    public void HelpButtonOnlyOnWindows()
     {
         var expected = HostUtils.RunningOnWindows ? new[] { "OK", "Cancel", "Help" } : new[] { "Cancel", "OK" };
         Answer(() => Export("out.obj", false), form =>
@@ -176,7 +176,7 @@ public class ExportObjPlugInTests : IDisposable
     }
 
     [Fact]
-    public void J8_DialogRules()
+    public void DialogRules()
     {
         Answer(() => Export("out.obj", false), form =>
         {
